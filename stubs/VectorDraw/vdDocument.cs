@@ -30,7 +30,7 @@ namespace VectorDraw.Professional.vdObjects
         public vdLineTypes LineTypes = new vdLineTypes();
         public vdTextstyles TextStyles = new vdTextstyles();
         public vdImages Images = new vdImages();
-        public List<vdFigure> Figures = new List<vdFigure>();
+        private readonly List<vdFigure> Figures = new List<vdFigure>();
         public string FileName = "";
 
         /// <summary>A new drawing holds only the default entries.</summary>
