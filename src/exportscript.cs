@@ -394,7 +394,7 @@ namespace selveVo
         private void CheckIfWebControlIsPresent()
         {
             String mAppPath = System.Windows.Forms.Application.StartupPath;
-            String vdWebControlPath = mAppPath + "..\\..\\vdWebControl\\webControl\\vdWebControl.js";
+            String vdWebControlPath = mAppPath + "\\..\\..\\vdWebControl\\webControl\\vdWebControl.js";
             if (System.IO.File.Exists(vdWebControlPath))
             {
                 checkCreateTestPage.Visible = true;
@@ -745,7 +745,7 @@ namespace selveVo
                 if (DeleteFile && checkCreateTestPage.Checked)
                 {
                     String mAppPath = System.Windows.Forms.Application.StartupPath;
-                    String vdWebControlPath = mAppPath + "..\\..\\vdWebControl\\webControl\\vdWebControl.js";
+                    String vdWebControlPath = mAppPath + "\\..\\..\\vdWebControl\\webControl\\vdWebControl.js";
                     // If the web control script is missing, the method returns without a message
                     // and the form stays open.
                     if (!System.IO.File.Exists(vdWebControlPath)) return;

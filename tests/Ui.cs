@@ -84,7 +84,8 @@ figure picture image=Logo 2,2
     /// <summary>
     /// ExportScript looks for vdWebControl.js from Application.StartupPath, the folder of the started program, which
     /// under the test host is the SDK's. So the html page test starts this assembly as a program of its own:
-    /// args are the drawing and the .vds name that the save dialog is answered with. 0 when the dialog closed.
+    /// args are the drawing and the .vds name that the save dialog is answered with. 0 when the dialog closed, 2 when
+    /// it did not show the test page option.
     /// </summary>
     [STAThread]
     static int Main(string[] args)
@@ -93,6 +94,7 @@ figure picture image=Logo 2,2
         document.Open(args[0]);
         document.FileName = args[1];
         ExportScript dialog = Show(document, "");
+        if (!Find<CheckBox>(dialog, "checkCreateTestPage").Visible) return 2;
         using (Answer("Save", "No"))
             Click(dialog, "butExport");
         return dialog.IsDisposed ? 0 : 1;
