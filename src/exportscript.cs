@@ -393,8 +393,8 @@ namespace selveVo
         /// </summary>
         private void CheckIfWebControlIsPresent()
         {
-            String mAppPath = System.Windows.Forms.Application.StartupPath;
-            String vdWebControlPath = mAppPath + "\\..\\..\\vdWebControl\\webControl\\vdWebControl.js";
+            String appPath = System.Windows.Forms.Application.StartupPath;
+            String vdWebControlPath = appPath + "\\..\\..\\vdWebControl\\webControl\\vdWebControl.js";
             if (System.IO.File.Exists(vdWebControlPath))
             {
                 checkCreateTestPage.Visible = true;
@@ -526,16 +526,16 @@ namespace selveVo
             String filename = "LicVals.txt";
             if (vdGlobals.IsFileExist(mResourcesPath + filename))
             {
-                System.IO.StreamReader w = new System.IO.StreamReader(mResourcesPath + filename);
-                String str = "";
-                String str2 = "";
-                while (!w.EndOfStream)
+                System.IO.StreamReader reader = new System.IO.StreamReader(mResourcesPath + filename);
+                String serverName = "";
+                String licvals = "";
+                while (!reader.EndOfStream)
                 {
-                    str = w.ReadLine().Trim();
-                    str2 = w.ReadLine().Trim();
-                    listView1.Items.Add(new ListViewItem(new String[] { str, str2 }));
+                    serverName = reader.ReadLine().Trim();
+                    licvals = reader.ReadLine().Trim();
+                    listView1.Items.Add(new ListViewItem(new String[] { serverName, licvals }));
                 }
-                w.Close();
+                reader.Close();
             }
         }
         private void listView1_SelectedIndexChanged(object sender, EventArgs e)
@@ -604,38 +604,38 @@ namespace selveVo
             if (!raiseEvent) return;
             CheckedListBox chkLst = sender as CheckedListBox;
             String name = chkLst.Name;
-            String name2 = name.Replace("checkedListBox1","");
+            String tabName = name.Replace("checkedListBox1","");
             vdPrimary itemtocheck = chkLst.Items[e.Index] as vdPrimary;
-            System.Boolean finditem = false;
-            if (name2.Contains("Layers") && usedlayers.FindItem(itemtocheck) || mDoc.Layers.IsDefault(itemtocheck))
+            System.Boolean locked = false;
+            if (tabName.Contains("Layers") && usedlayers.FindItem(itemtocheck) || mDoc.Layers.IsDefault(itemtocheck))
             {
-                finditem = true;
+                locked = true;
                 // Setting NewValue back to CurrentValue cancels the click, so a used or default
                 // entry can never change state. This applies to Select All and Deselect All as
                 // well.
                 e.NewValue = e.CurrentValue;
             }
-            else if (name2.Contains("Blocks") && usedblocks.FindItem(itemtocheck) || mDoc.Blocks.IsDefault(itemtocheck))
+            else if (tabName.Contains("Blocks") && usedblocks.FindItem(itemtocheck) || mDoc.Blocks.IsDefault(itemtocheck))
             {
-                finditem = true;
+                locked = true;
                 e.NewValue = e.CurrentValue;
             }
-            else if (name2.Contains("Linetypes") && usedlinetypes.FindItem(itemtocheck) || mDoc.LineTypes.IsDefault(itemtocheck))
+            else if (tabName.Contains("Linetypes") && usedlinetypes.FindItem(itemtocheck) || mDoc.LineTypes.IsDefault(itemtocheck))
             {
-                finditem = true;
+                locked = true;
                 e.NewValue = e.CurrentValue;
             }
-            else if (name2.Contains("Images") && usedimages.FindItem(itemtocheck))
+            else if (tabName.Contains("Images") && usedimages.FindItem(itemtocheck))
             {
-                finditem = true;
+                locked = true;
                 e.NewValue = e.CurrentValue;
             }
-            else if (name2.Contains("TextStyles") && usedtextstyles.FindItem(itemtocheck) || mDoc.TextStyles.IsDefault(itemtocheck))
+            else if (tabName.Contains("TextStyles") && usedtextstyles.FindItem(itemtocheck) || mDoc.TextStyles.IsDefault(itemtocheck))
             {
-                finditem = true;
+                locked = true;
                 e.NewValue = e.CurrentValue;
             }
-            if (finditem && GlobalShowMessage) MessageBox.Show("Cannot unselect used item");
+            if (locked && GlobalShowMessage) MessageBox.Show("Cannot unselect used item");
         }
         private void ExportScript_Resize(object sender, EventArgs e)
         {
@@ -651,8 +651,8 @@ namespace selveVo
             GlobalShowMessage = false;
             Button but = sender as Button;
             String name = but.Name;
-            String name2 = name.Replace("butDeselectAll1", "");
-            Int32 ind = tabControl1.TabPages.IndexOfKey(name2);
+            String tabName = name.Replace("butDeselectAll1", "");
+            Int32 ind = tabControl1.TabPages.IndexOfKey(tabName);
             TabPage tab = tabControl1.TabPages[ind];
             CheckedListBox chkLst = tab.Controls[0] as CheckedListBox;
             for (int i = 0; i < chkLst.Items.Count; i++)
@@ -667,8 +667,8 @@ namespace selveVo
             GlobalShowMessage = false;
             Button but = sender as Button;
             String name = but.Name;
-            String name2 = name.Replace("butSelectAll1", "");
-            Int32 ind = tabControl1.TabPages.IndexOfKey(name2);
+            String tabName = name.Replace("butSelectAll1", "");
+            Int32 ind = tabControl1.TabPages.IndexOfKey(tabName);
             TabPage tab = tabControl1.TabPages[ind];
             CheckedListBox chkLst = tab.Controls[0] as CheckedListBox;
             for (int i = 0; i < chkLst.Items.Count; i++)
@@ -740,12 +740,12 @@ namespace selveVo
             {
                 // The progress handler is attached only for the length of this save.
                 mDoc.OnProgress += new VectorDraw.Professional.Utilities.ProgressEventHandler(mDoc_OnProgress);
-                Boolean DeleteFile = mDoc.SaveAs(filename,null,filter);
+                Boolean exported = mDoc.SaveAs(filename,null,filter);
                 mDoc.OnProgress -= new VectorDraw.Professional.Utilities.ProgressEventHandler(mDoc_OnProgress);
-                if (DeleteFile && checkCreateTestPage.Checked)
+                if (exported && checkCreateTestPage.Checked)
                 {
-                    String mAppPath = System.Windows.Forms.Application.StartupPath;
-                    String vdWebControlPath = mAppPath + "\\..\\..\\vdWebControl\\webControl\\vdWebControl.js";
+                    String appPath = System.Windows.Forms.Application.StartupPath;
+                    String vdWebControlPath = appPath + "\\..\\..\\vdWebControl\\webControl\\vdWebControl.js";
                     // If the web control script is missing, the method returns without a message
                     // and the form stays open.
                     if (!System.IO.File.Exists(vdWebControlPath)) return;
@@ -795,7 +795,7 @@ namespace selveVo
                     // the script failed.
                     this.Close();
                 }
-                else if (DeleteFile)
+                else if (exported)
                 {
                     System.Windows.Forms.MessageBox.Show("File Exported Succesfully");
                     this.Close();
