@@ -511,13 +511,10 @@ namespace selveVo
             // The file is rewritten on every close, with two lines per entry: the server name,
             // then its LicVals. LoadLicValsFromFile reads the lines back in the same pairs.
             System.IO.StreamWriter w = new System.IO.StreamWriter(mResourcesPath + filename,false);
-            String str = "";
             foreach (ListViewItem item in listView1.Items)
             {
-                str = item.SubItems[0].Text;
-                w.WriteLine(str);
-                str = item.SubItems[1].Text;
-                w.WriteLine(str);
+                w.WriteLine(item.SubItems[0].Text);
+                w.WriteLine(item.SubItems[1].Text);
             }
             w.Close();
         }
@@ -603,8 +600,7 @@ namespace selveVo
         {
             if (!raiseEvent) return;
             CheckedListBox chkLst = sender as CheckedListBox;
-            String name = chkLst.Name;
-            String tabName = name.Replace("checkedListBox1","");
+            String tabName = chkLst.Name.Replace("checkedListBox1","");
             vdPrimary itemtocheck = chkLst.Items[e.Index] as vdPrimary;
             System.Boolean locked = false;
             if (tabName.Contains("Layers") && usedlayers.FindItem(itemtocheck) || mDoc.Layers.IsDefault(itemtocheck))
@@ -650,8 +646,7 @@ namespace selveVo
             // locked entry is skipped quietly instead of showing one box per item.
             GlobalShowMessage = false;
             Button but = sender as Button;
-            String name = but.Name;
-            String tabName = name.Replace("butDeselectAll1", "");
+            String tabName = but.Name.Replace("butDeselectAll1", "");
             Int32 ind = tabControl1.TabPages.IndexOfKey(tabName);
             TabPage tab = tabControl1.TabPages[ind];
             CheckedListBox chkLst = tab.Controls[0] as CheckedListBox;
@@ -666,8 +661,7 @@ namespace selveVo
             // Select All mutes the per-item message the same way as Deselect All.
             GlobalShowMessage = false;
             Button but = sender as Button;
-            String name = but.Name;
-            String tabName = name.Replace("butSelectAll1", "");
+            String tabName = but.Name.Replace("butSelectAll1", "");
             Int32 ind = tabControl1.TabPages.IndexOfKey(tabName);
             TabPage tab = tabControl1.TabPages[ind];
             CheckedListBox chkLst = tab.Controls[0] as CheckedListBox;
@@ -726,8 +720,7 @@ namespace selveVo
             }
             uint flag = 4;
             // The result is the success flag that mDoc_OnSaveUnknownFileName hands back to SaveAs.
-            bool DeleteFile = mDoc.ExportScript(fileName, licvals, new object[] { usedlist, flag });
-            return DeleteFile;
+            return mDoc.ExportScript(fileName, licvals, new object[] { usedlist, flag });
         }
 
         private void butExport_Click(object sender, EventArgs e)
